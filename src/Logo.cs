@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Logo : MonoBehaviour {
+
+	public void ChangeMainUI(){
+		Application.LoadLevel("Lobby");
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using UnityEngine;
+
+public class Sound : MonoBehaviour
+{
+    private AudioSource source;
+
+    // Use this for initialization
+    void Start()
+    {
+        source = gameObject.GetComponent<AudioSource>();
+        StartCoroutine(processDestory());
+    }
+
+    IEnumerator processDestory()
+    {
+       
+
+        while (true)
+        {
+            yield return new WaitForSeconds(1);
+
+            if (!source.isPlaying)
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}

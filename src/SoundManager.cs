@@ -1,0 +1,633 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SoundManager : MonoBehaviour
+{
+	public static SoundManager instance;
+
+	public List<GameObject> listCat;
+	public List<GameObject> listChickin;		
+	public List<GameObject> listCow;
+	public List<GameObject> listDogType1;
+	public List<GameObject> listDogType2;
+	public List<GameObject> listDuck;
+	public List<GameObject> listGoat;
+	public List<GameObject> listHorse;
+	public List<GameObject> listPen;
+	public List<GameObject> listPig;
+	public List<GameObject> listSheep;
+	public List<GameObject> listEffect; // 1.itemAppear, 2.itemEat, 3.Boom1, 4.Boom2, 5.Poop Out, 6.Poop In, 7.Unbeat, 8.Firework, 9.PunchSound1, 10.PunchSound2, 11.GameStart, 12.GameOver, 13.CoinDrop, 14.ClickButton,15.UiPopupOpen
+
+
+	void Start ()
+	{
+		if (instance == null) {
+			instance = this;
+		}
+	}
+	
+	public void OnDestroy ()
+	{
+		instance = null;
+	}
+
+	public void MakeLobbyAnimal(){
+
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		switch (Animals.instance.type) {
+		case ANIMALTYPE.CAT:
+			{
+				int ran=UnityEngine.Random.Range(0,listCat.Count-1);
+				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.CHICKIN:
+			{
+				int ran=UnityEngine.Random.Range(0,listChickin.Count-1);
+				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.COW:
+			{
+				int ran=UnityEngine.Random.Range(0,listCow.Count-1);
+				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT1:
+			{
+				int ran=UnityEngine.Random.Range(0,listDogType1.Count-1);
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT2:
+			{
+				int ran=UnityEngine.Random.Range(0,listDogType2.Count-1);
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DUCK:
+			{
+				int ran=UnityEngine.Random.Range(0,listDuck.Count-1);
+				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.GOAT:
+			{
+				int ran=UnityEngine.Random.Range(0,listGoat.Count-1);
+				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.HORSE:
+			{
+				int ran=UnityEngine.Random.Range(0,listHorse.Count-1);
+				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PEN:
+			{
+				int ran=UnityEngine.Random.Range(0,listPen.Count-1);
+				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PIG:
+			{
+				int ran=UnityEngine.Random.Range(0,listPig.Count-1);
+				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.SHEEP:
+			{
+				int ran=UnityEngine.Random.Range(0,listSheep.Count-1);
+				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Animals.instance.transform.position;
+			}
+			break;
+		} 
+	}
+
+	public void MakeAnimal(){
+
+		if (!IGUEvent.instance.SOUND) {
+			return;
+		} 
+
+		switch (Player.instance.type) {
+		case ANIMALTYPE.CAT:
+			{
+				int ran=UnityEngine.Random.Range(0,listCat.Count-1);
+				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.CHICKIN:
+			{
+				int ran=UnityEngine.Random.Range(0,listChickin.Count-1);
+				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.COW:
+			{
+				int ran=UnityEngine.Random.Range(0,listCow.Count-1);
+				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT1:
+			{
+				int ran=UnityEngine.Random.Range(0,listDogType1.Count-1);
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT2:
+			{
+				int ran=UnityEngine.Random.Range(0,listDogType2.Count-1);
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DUCK:
+			{
+				int ran=UnityEngine.Random.Range(0,listDuck.Count-1);
+				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.GOAT:
+			{
+				int ran=UnityEngine.Random.Range(0,listGoat.Count-1);
+				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.HORSE:
+			{
+				int ran=UnityEngine.Random.Range(0,listHorse.Count-1);
+				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PEN:
+			{
+				int ran=UnityEngine.Random.Range(0,listPen.Count-1);
+				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PIG:
+			{
+				int ran=UnityEngine.Random.Range(0,listPig.Count-1);
+				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.SHEEP:
+			{
+				int ran=UnityEngine.Random.Range(0,listSheep.Count-1);
+				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		} 
+	}
+
+	public void MakeAnimalOver(){
+
+		if (!IGUEvent.instance.SOUND) {
+			return;
+		} 
+
+		switch (Player.instance.type) {
+		case ANIMALTYPE.CAT:
+			{
+				int ran=listCat.Count-1;
+				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.CHICKIN:
+			{
+				int ran=listChickin.Count-1;
+				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.COW:
+			{
+				int ran=listCow.Count-1;
+				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT1:
+			{
+				int ran=listDogType1.Count-1;
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DOGT2:
+			{
+				int ran=listDogType2.Count-1;
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.DUCK:
+			{
+				int ran=listDuck.Count-1;
+				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.GOAT:
+			{
+				int ran=listGoat.Count-1;
+				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.HORSE:
+			{
+				int ran=listHorse.Count-1;
+				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PEN:
+			{
+				int ran=listPen.Count-1;
+				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.PIG:
+			{
+				int ran=listPig.Count-1;
+				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		case ANIMALTYPE.SHEEP:
+			{
+				int ran=listSheep.Count-1;
+				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				obj.active=true;
+				obj.transform.parent=this.transform;
+				obj.transform.position=Player.instance.transform.position;
+			}
+			break;
+		} 
+	}
+
+	public void MakeAppearItem(){
+
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[0]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeEatItem(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[1]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+
+	public void MakeExplosion(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		int ran=UnityEngine.Random.Range(0,2); // 2 or 3
+
+		GameObject obj=GameObject.Instantiate(listEffect[ran+2]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakePoopEffect(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[4]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakePoopUse(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[5]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+
+	public void MakeUnbeat(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[6]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+
+	public void MakeFirework(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[7]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeHit(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		int ran=UnityEngine.Random.Range(0,2); // 8 or 9
+
+		GameObject obj=GameObject.Instantiate(listEffect[8+ran]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeGameStart(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[10]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeGameOver(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[11]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeCoinDrop(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[12]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeClick(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[13]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeOBJClick(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[14]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+
+	public void MakeAppear(){
+		
+		if (LobbyPopup.instance != null && LobbyPopup.instance.SOUND==false) {
+			return;
+		} 
+
+		if (IGUEvent.instance != null && IGUEvent.instance.SOUND ==false) {
+			return;
+		}
+
+		GameObject obj=GameObject.Instantiate(listEffect[15]) as GameObject;
+		obj.active=true;
+		obj.transform.parent=this.transform;
+
+		if (Player.instance != null) {
+			obj.transform.position=Player.instance.transform.position;
+		}
+	}
+}
