@@ -1,6 +1,21 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+
+public enum ANIMALTYPE{
+	SHEEP,
+	DOGT2,
+	DUCK,
+	HORSE,
+	PIG,
+	CAT,
+	DOGT1,
+	GOAT,
+	CHICKIN,
+	COW,
+	PEN
+}
+
 public class Animals : MonoBehaviour {
 	public static Animals instance;
 	public GameObject animalsRoot;

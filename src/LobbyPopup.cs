@@ -847,6 +847,7 @@ public class LobbyPopup : MonoBehaviour
 		
 		bIAP = false;
 		bIAPFail = false;
+		iap.BuyCoin100();
 		
 		while(true)
 		{
@@ -887,6 +888,7 @@ public class LobbyPopup : MonoBehaviour
 		
 		bIAP = false;
 		bIAPFail = false;
+		iap.BuyCoin250();
 		
 		while(true)
 		{
@@ -996,7 +998,7 @@ public class LobbyPopup : MonoBehaviour
 	
 	public void InClickCoin2()
 	{
-		if(MissionManager.instance.totalGold < 100.0f)
+		if(MissionManager.instance.totalGold < 500.0f)
 		{
 			PopupManager.instance.CloseBeforePopup();
 			PopupManager.instance.Open0Button(TextContainer.instance.GetString(54), TextContainer.instance.GetString(55), 3.0f);

@@ -1,5 +1,25 @@
 using UnityEngine;
 
+public enum GIFT{
+	GOLD,
+	SPEED,
+	FOOD,
+	START_BOMB,
+	START_POOP
+}
+
+// 미션이 세는 기록
+public enum MISSIONTYPE{
+	GOLD,
+	KILL,
+	DISTANCE,
+	TIME,
+	CONNECT,
+	HIGHGOLD,
+	HIGHSCORE,
+	HIGHTIME
+}
+
 public class Mission {
 
 	public string title;

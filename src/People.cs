@@ -1,6 +1,17 @@
 using System;
 using UnityEngine;
 
+public enum PeopleMode
+{
+    IDLE,
+    TALK,
+    LOVE,
+    ZERO,
+    MOVE,
+    HATE,
+    WALK
+}
+
 public class People : MonoBehaviour
 {
 

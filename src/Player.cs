@@ -2,6 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 
+public enum PLAYERSTATE
+{
+    IDLE,
+    RUN,
+    DIE,
+    MEET
+}
+
 public class Player : MonoBehaviour
 {
     public static Player instance;
@@ -122,6 +130,7 @@ public class Player : MonoBehaviour
         {
             noCaptureTime = noCaptureLength;
             life--;
+            if (life < 0) SetDie();
         }
     }
 
@@ -203,7 +212,7 @@ public class Player : MonoBehaviour
                     SetRun();
 
                
-                CameraManager.instance.SetState(CAMERASTATE.RUN);
+                CameraManager.instance.SetState(CAMERASTATE.FIRSTSPRINT);
 
             }
             else //펫매쉬
@@ -220,7 +229,7 @@ public class Player : MonoBehaviour
                     SetRun();
 
 
-                CameraManager.instance.SetState(CAMERASTATE.UNBEAT);
+                CameraManager.instance.SetState(CAMERASTATE.SPRINT);
 
             }
 

@@ -2,6 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum CloseType {
+  Self,
+  All
+}
+
 public class PopupManager : MonoBehaviour { 
   public static PopupManager instance;
   

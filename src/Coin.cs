@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Coin : ItemBase {
+
+	void Awake () {
+		type = ITEMTYPE.COIN;
+	}
+}

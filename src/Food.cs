@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Food : ItemBase {
+
+	void Awake () {
+		type = ITEMTYPE.FOOD;
+	}
+}

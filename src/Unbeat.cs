@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Unbeat : ItemBase {
+
+	void Awake () {
+		type = ITEMTYPE.UNBEAT;
+	}
+}
