@@ -560,8 +560,8 @@ namespace UnityEngine
 			loading = true;
 			scenes[name]();
 			loading = false;
-			foreach (GameObject g in objects.ToList()) if (g.transform.parent == null && g.activeSelf && !kept.Contains(g)) Activate(g);
 			Print("scene " + name);
+			foreach (GameObject g in objects.ToList()) if (g.transform.parent == null && g.activeSelf && !kept.Contains(g)) Activate(g);
 		}
 
 		// Forgets every object, kept ones too, and the time: a fresh start of the game.
