@@ -123,7 +123,10 @@ public partial class Host
 		Label("Waiting", lobby.Waiting).text = "Waiting...";
 		lobby.BGMSource = Add<AudioSource>(Make("BGM", lobby.gameObject));
 		Fill(lobby);
-		Add<MultiLang>(Label("StartLabel", ui).gameObject).textID = 6;
+		GameObject start = Make("StartLabel", ui, true, 0, -400);
+		Add<MultiLang>(start).textID = 6;
+		Add<UILabel>(start);
+		Add<Collider>(start).radius = 100;
 
 		string[] panels = { "Base", "gift", "coinGift", "StageSelector", "Message", "Mission", "Shop", "Setup", "Exit", "GoogleService", "FacebookService", "FacebookLeaderboard", "Renrivel", "GoogleLeaderboard", "RankSelector", "Friends" };
 		foreach (string panel in panels) typeof(LobbyPopup).GetField(panel).SetValue(popup, Make(panel, popup.gameObject, false));

@@ -300,7 +300,7 @@ namespace UnityEngine
 	{
 		static System.Random random = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + random.Next(1000001) / 1000000f * (max - min); }
 	}
 
 	public static class Time
