@@ -16,9 +16,11 @@ public partial class Host
 		foreach (string stage in new[] { "Basic", "Stadium", "Stadium_Baseball", "Golf Field" }) Engine.scenes[stage] = BuildStage;
 	}
 
+	// A fresh launch of the app: nothing running, nobody signed in yet.
 	public void Start(string scene)
 	{
 		Engine.Reset();
+		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		Engine.LoadScene(scene);
 	}
 

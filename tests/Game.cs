@@ -12,6 +12,7 @@ public abstract class Game
 
 	protected Game()
 	{
+		Engine.Reset();
 		PlayerPrefs.DeleteAll();
 		PlayGamesPlatform.Reset();
 		PlayGamesPlatform.refuseSignIn = false;
