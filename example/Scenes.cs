@@ -208,7 +208,6 @@ public partial class Host
 		int itemLayer = LayerMask.NameToLayer("Item");
 		IGUEvent events = Add<IGUEvent>(Make("IGUEvent", ui));
 		events.fadeOut = Add<TweenAlpha>(Make("fadeOut", ui));
-		events.fadeOut.enabled = false;
 		Add<GameManager>(Make("GameManager")).labelScore = new[] { Label("labelScore", ui) };
 		TimeManager time = Add<TimeManager>(Make("Time", ui));
 		foreach (FieldInfo f in typeof(TimeManager).GetFields().Where(f => f.FieldType == typeof(List<GameObject>)))
