@@ -22,6 +22,7 @@ public partial class Host
 		Engine.Reset();
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		Engine.LoadScene(scene);
+		Engine.Step();	// the first frame starts every script before the player can touch the screen
 	}
 
 	public void Wait(float seconds)

@@ -570,6 +570,7 @@ namespace UnityEngine
 			objects.Clear(); toDestroy.Clear(); coroutines.Clear(); touching.Clear(); printed.Clear();
 			Time.time = 0; Time.timeScale = 1f; frame = 0; quitRequested = false;
 			Input.touches.Clear(); Input.keysDown.Clear(); Input.mouseDown = false;
+			Social.Active = new Social.Local();
 		}
 
 		public static void Step()
@@ -815,7 +816,20 @@ namespace UnityEngine
 
 	public static class Social
 	{
-		public static SocialPlatforms.ISocialPlatform Active;
+		// Until a game activates another: the engine's own local platform, where nobody is signed in and every call answers no.
+		public static SocialPlatforms.ISocialPlatform Active = new Local();
+		internal class Local : SocialPlatforms.ISocialPlatform, SocialPlatforms.ILocalUser
+		{
+			public SocialPlatforms.ILocalUser localUser { get { return this; } }
+			public bool authenticated { get { return false; } }
+			public string userName { get { return ""; } }
+			public string id { get { return ""; } }
+			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+			public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
+			public void LoadUsers(string[] userIDs, Action<SocialPlatforms.IUserProfile[]> callback) { if (callback != null) callback(new SocialPlatforms.IUserProfile[0]); }
+			public void ShowAchievementsUI() { }
+			public void ShowLeaderboardUI() { }
+		}
 		public static SocialPlatforms.ILocalUser localUser { get { return Active.localUser; } }
 		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 		public static void LoadUsers(string[] userIDs, Action<SocialPlatforms.IUserProfile[]> callback) { Active.LoadUsers(userIDs, callback); }

@@ -260,6 +260,11 @@ public class LobbyTests : Game
 		Assert.True(PlayService.instance.Login);
 		Assert.Contains("[Play Games] achievements UI shown", Engine.printed);
 		Assert.False(Script<Lobby>().Waiting.activeSelf);
+
+		Start("Lobby");	// asked before the lobby's own sign-in, in its sixth frame
+		Run("call LobbyPopup.OpenAchievement", "wait 0.1");
+		Assert.True(PlayService.instance.Login);
+		Assert.Contains("[Play Games] achievements UI shown", Engine.printed);
 	}
 
 	[Fact]
