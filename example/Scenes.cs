@@ -282,6 +282,7 @@ public partial class Host
 		}
 
 		ItemManager items = Add<ItemManager>(Make("ItemManager"));
+		items.waitTime = 5;
 		items.coin = Item<Coin>("coin", itemLayer).gameObject;
 		items.unbeat = Item<Unbeat>("unbeat", itemLayer).gameObject;
 		items.poop = Item<Poop>("poop", itemLayer).gameObject;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class ItemManager : MonoBehaviour
@@ -14,6 +15,7 @@ public class ItemManager : MonoBehaviour
 	private List<GameObject> listFoods;
 	public GameObject unbeatModels;
 	private List<GameObject> listUnbeats;
+	public float waitTime;
 	
 	void Start()
 	{
@@ -37,6 +39,33 @@ public class ItemManager : MonoBehaviour
 			food.SetActive(false);
 			foodModels.SetActive(false);
 			unbeatModels.SetActive(false);
+			StartCoroutine(createItemProcess());
+		}
+	}
+	
+	// while the clock runs, one random item every waitTime seconds at a random node of a random path
+	IEnumerator createItemProcess()
+	{
+		yield return null;
+		
+		while(true)
+		{
+			if(!TimeManager.instance.bStart)
+			{
+				yield return null;
+				continue;
+			}
+			int path = Random.Range(0, PathManager.instance.listPaths.Count);
+			Vector3 position = PathManager.instance.getPathPosition(path, Random.Range(0, PathManager.instance.getPathCount(path)));
+			switch(Random.Range(0, 4))
+			{
+				case 0: MakeFood(position); break;
+				case 1: MakeUnbeat(position); break;
+				case 2: MakeBomb(position); break;
+				default: MakePoop(position); break;
+			}
+			
+			yield return new WaitForSeconds(waitTime);
 		}
 	}
 	

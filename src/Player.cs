@@ -196,6 +196,7 @@ public class Player : MonoBehaviour
         //input움직임
         if (ControlManager.instance.moveValue.magnitude > 0)
         {
+            reservePeople = null;
             //일반
             if (!bUnbeatable)
             {
@@ -246,6 +247,12 @@ public class Player : MonoBehaviour
             if (state != PLAYERSTATE.IDLE && state != PLAYERSTATE.MEET)
             {
                 SetIdle();
+            }
+
+            if (reservePeople != null && !agent.hasPath)
+            {
+                SetPeopleMeet();
+                reservePeople = null;
             }
 
             CameraManager.instance.SetState(CAMERASTATE.IDLE);

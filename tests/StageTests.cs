@@ -121,6 +121,11 @@ public class StageTests : StageGame
 	{
 		Player p = Stage();
 		p.agent.Warp(Away);
+		Run("wait 11");	// over two waitTimes, no item asked for
+		List<Vector3> nodes = All<Gen>().Select(g => g.transform.position).ToList();
+		List<ItemBase> placed = All<ItemBase>();
+		Assert.Equal(3, placed.Count);
+		Assert.All(placed, i => Assert.Contains(nodes, n => n.x == i.transform.position.x && n.z == i.transform.position.z));
 		Run("call ItemManager.MakeFood " + At(Away + new Vector3(5, 0, 0)), "wait 3");
 		GameObject lying = Find("food(Clone)");
 		System.Action<string, Vector3> make = (maker, at) => Run("call ItemManager." + maker + " " + At(at), "wait 0.04");
@@ -272,10 +277,14 @@ public class StageTests : StageGame
 		Assert.True(p.agent.hasPath);
 		Run("wait 0.3");
 		Assert.InRange(p.transform.position.x, 1.5f, 3f);
-		Run("call Player.SetPeopleMeet", "wait 1");
+		Run("wait 1");
 		Assert.Equal(PLAYERSTATE.MEET, p.state);
+		Assert.Null(p.reservePeople);
 		Assert.False(p.agent.hasPath);
 		Assert.True(p.ani.IsPlaying("happy"));
+		Run("call Player.ReservePeople People", "touch 360 240", "wait 0.1", "release", "wait 1");	// a move drops the meeting
+		Assert.Null(p.reservePeople);
+		Assert.Equal(PLAYERSTATE.IDLE, p.state);
 
 		person.state = PeopleMode.MOVE;	// nothing in the game sends people walking yet
 		person.agent.SetDestination(person.transform.position + new Vector3(0, 0, 2));
