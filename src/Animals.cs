@@ -245,12 +245,14 @@ public class Animals : MonoBehaviour {
 	public int Unlock(){
 		if(UnlockCount()>0){
 			while( true ){
-				int rand=Random.Range(0,instance.animals.Count);
+				int rand=Random.Range(0,instance.animalsLock.Count);
 				if(animalsLock[rand]==false){
 					animalsLock[rand]=true;
 					PlayerPrefs.SetInt("AnimalsLock"+rand.ToString(),1);
 
-					animalsRenders[rand].material=animalsMaterial[rand];
+					if(animalsRoot!=null){
+						animalsRenders[rand].material=animalsMaterial[rand];
+					}
 
 					selectID = rand;
 					playID = selectID;
@@ -270,7 +272,9 @@ public class Animals : MonoBehaviour {
 			playID = selectID;
 		}
 		animalsLock [id] = true;
-		animalsRenders [id].material = animalsMaterial [id];
+		if(animalsRoot!=null){
+			animalsRenders [id].material = animalsMaterial [id];
+		}
 		
 		return change;
 	}

@@ -107,6 +107,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void MakeBoom(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		position.y += 1f;
 		int ran = Random.Range(0,listBoom.Count);
@@ -118,6 +119,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void AppearItem(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listUseItem.Count);
 		GameObject item = GameObject.Instantiate(listUseItem[ran]);
@@ -128,6 +130,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void DisappearFirework(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listDisappearFirework.Count);
 		GameObject effect = GameObject.Instantiate(listDisappearFirework[ran]);
@@ -138,6 +141,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void DisappearDusts(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listDisappearDust.Count);
 		GameObject boom = GameObject.Instantiate(listDisappearDust[ran]);
@@ -148,6 +152,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void Working(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listWorkingDust.Count);
 		GameObject spray = GameObject.Instantiate(listWorkingDust[ran]);
@@ -158,6 +163,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void MakeHit(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listHit.Count);
 		GameObject effect = GameObject.Instantiate(listHit[ran]);
@@ -168,6 +174,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void MakePoop(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listPoopEffect.Count);
 		GameObject effect = GameObject.Instantiate(listPoopEffect[ran]);
@@ -178,6 +185,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void MakeFoodEat(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listFoodEat.Count);
 		GameObject effect = GameObject.Instantiate(listFoodEat[ran]);
@@ -188,6 +196,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void MakeItemEat(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 		int ran = Random.Range(0,listItemEat.Count);
 		GameObject effect = GameObject.Instantiate(listItemEat[ran]);
@@ -199,6 +208,7 @@ public class EffectManager : MonoBehaviour {
 	// make crash
 	public void MakeCrashDust(Vector3 position){
 		if(!IGUEvent.instance.EFFECT){
+			return;
 		}
 
 		// 캐릭터가 충돌시 발생합니다.

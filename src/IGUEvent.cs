@@ -23,7 +23,7 @@ public class IGUEvent : MonoBehaviour {
 			instance = this;
 			BGM = PlayerPrefs.GetInt("BGM", 1) == 1;
 			SOUND = PlayerPrefs.GetInt("SOUND", 1) == 1;
-			EFFECT = true;
+			EFFECT = PlayerPrefs.GetInt("EFFECT", 1) == 1;
 			fadeOut.enabled = false;
 		}
 	}

@@ -103,7 +103,6 @@ public class Lobby : MonoBehaviour {
 	public void ADGIFT(){
 		if(MissionManager.instance.CheckADRefill()){
 
-			MissionManager.instance.SetNextAD();
 			StartCoroutine(waitAD());
 		}
 	}
@@ -138,6 +137,7 @@ public class Lobby : MonoBehaviour {
 		switch(result){
 		case ShowResult.Finished:
 			Debug.Log("The ad was successfully shown.");
+			MissionManager.instance.SetNextAD();
 			int value = UnityEngine.Random.Range(50,120);
 			LobbyPopup.instance.OpenCoinGift(value);
 			instance.SetRemainTime(MissionManager.instance.GetRemainADTimeSEC());

@@ -111,6 +111,7 @@ public class LobbyPopup : MonoBehaviour
 		if(BGM == true) PlayerPrefs.SetInt("BGM", 1); else PlayerPrefs.SetInt("BGM", 0);
 		if(SOUND == true) PlayerPrefs.SetInt("SOUND", 1); else PlayerPrefs.SetInt("SOUND", 0);
 		if(PUSH == true) PlayerPrefs.SetInt("PUSH", 1); else PlayerPrefs.SetInt("PUSH", 0);
+		if(EFFECT == true) PlayerPrefs.SetInt("EFFECT", 1); else PlayerPrefs.SetInt("EFFECT", 0);
 		
 		if(Lobby.instance != null)
 		{
@@ -123,14 +124,17 @@ public class LobbyPopup : MonoBehaviour
 		int b = PlayerPrefs.GetInt("BGM", 1);
 		int s = PlayerPrefs.GetInt("SOUND", 1);
 		int p = PlayerPrefs.GetInt("PUSH", 1);
+		int e = PlayerPrefs.GetInt("EFFECT", 1);
 		
 		if(b == 1) BGM = true; else BGM = false;
 		if(s == 1) SOUND = true; else SOUND = false;
 		if(p == 1) PUSH = true; else PUSH = false;
+		if(e == 1) EFFECT = true; else EFFECT = false;
 		
 		tglBGM.value = BGM;
 		tglPUSH.value = PUSH;
 		tglSOUND.value = SOUND;		
+		tglEFFECT.value = EFFECT;
 		
 		if(Lobby.instance != null)
 		{
@@ -373,6 +377,7 @@ public class LobbyPopup : MonoBehaviour
 		yield return www;
 		
 		texture.mainTexture = www.texture;
+		www.Dispose();
 	}
 	
 	public void ExitGame()
@@ -1657,6 +1662,11 @@ public class LobbyPopup : MonoBehaviour
 			if(PlayService.instance.Login)
 			{
 				break;
+			}
+			
+			if(!Lobby.instance.Waiting.active)
+			{
+				yield break;
 			}
 		}
 		

@@ -46,6 +46,7 @@ public class People : MonoBehaviour
         SetIdle();
         haveFruits = -1;
         int num = UnityEngine.Random.Range(-1, 2);
+        haveFruits = num;
       
 
         reActionTime = 0.0f;

@@ -220,6 +220,8 @@ public class PlayService : MonoBehaviour
         if (CheckLogin())
         {
             rank1ATLoad = false;
+            rank1WLoad = false;
+            rank1DLoad = false;
             Social.ReportScore((long)MissionManager.instance.preGold, "YOUR_LEADERBOARD_ID_GOLD", (bool success2) =>
             {
                 if (success2)
@@ -240,6 +242,8 @@ public class PlayService : MonoBehaviour
         if (CheckLogin())
         {
             rank2ATLoad = false;
+            rank2WLoad = false;
+            rank2DLoad = false;
             Social.ReportScore((long)MissionManager.instance.preScore, "YOUR_LEADERBOARD_ID_SCORE", (bool success2) =>
             {
                 if (success2)
@@ -263,6 +267,8 @@ public class PlayService : MonoBehaviour
         if (CheckLogin())
         {
             rank3ATLoad = false;
+            rank3WLoad = false;
+            rank3DLoad = false;
             Social.ReportScore((long)MissionManager.instance.preTime, "YOUR_LEADERBOARD_ID_TIME", (bool success2) =>
             {
                 if (success2)
@@ -371,6 +377,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking1AT.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -378,8 +385,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
 
                         listRanking1AT.Add(newRanking);
 
@@ -422,6 +430,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking2AT.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -429,8 +438,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking2AT.Add(newRanking);
 
                     }
@@ -472,6 +482,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking3AT.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -479,8 +490,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking3AT.Add(newRanking);
 
                     }
@@ -521,6 +533,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking1W.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -528,8 +541,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking1W.Add(newRanking);
 
                     }
@@ -570,6 +584,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking2W.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -577,8 +592,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking2W.Add(newRanking);
 
                     }
@@ -619,6 +635,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking3W.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -626,8 +643,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking3W.Add(newRanking);
 
                     }
@@ -667,6 +685,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking1D.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -674,8 +693,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking1D.Add(newRanking);
 
                     }
@@ -716,6 +736,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking2D.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -723,8 +744,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking2D.Add(newRanking);
 
                     }
@@ -765,6 +787,7 @@ public class PlayService : MonoBehaviour
                 }
                 Social.LoadUsers(usersID.ToArray(), (IUserProfile[] users) =>
                 {
+                    listRanking3D.Clear();
 
 
                     for (int i = 0; i < users.Length; i++)
@@ -772,8 +795,9 @@ public class PlayService : MonoBehaviour
                         LeaderBoard newRanking = new LeaderBoard();
 
                         newRanking.name = users[i].userName;
-                        newRanking.ranking = data.Scores[i].rank;
-                        newRanking.score = data.Scores[i].value.ToString();
+                        IScore score = System.Array.Find(data.Scores, s => s.userID == users[i].id);
+                        newRanking.ranking = score.rank;
+                        newRanking.score = score.value.ToString();
                         listRanking3D.Add(newRanking);
 
                     }

@@ -134,7 +134,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }
@@ -262,7 +262,7 @@ public class Player : MonoBehaviour
         agent.speed = speed;
 
         noCaptureTime -= Time.deltaTime;
-        unbeatableTime -= Time.deltaTime;
+        if (!bUnbeatable) unbeatableTime -= Time.deltaTime;
         
     }
 
@@ -273,6 +273,7 @@ public class Player : MonoBehaviour
             if (booster > 0)
             {
                 unbeatableTime = 5;
+                bUnbeatable = true;
                 booster--;
             }
         }
@@ -541,7 +542,8 @@ public class Player : MonoBehaviour
                             FoodGage = 1.5f;
                             poop++;
                         }
-                        FoodGage += 0.2f;
+                        else
+                            FoodGage += 0.2f;
                         EffectManager.instance.MakeFoodEat(item.transform.position);
                         SoundManager.instance.MakeEatItem();
                         break;

@@ -300,6 +300,7 @@ public class PopupManager : MonoBehaviour {
   
   IEnumerator waitClose(float time, GameObject obj) {
     yield return new WaitForSeconds(time);
+    if( obj == null ) yield break;
     
     TweenScale scale = obj.GetComponent<TweenScale>();     
     

@@ -380,6 +380,7 @@ namespace UnityEngine
 				texture = new Texture2D { name = Path.GetFileName(uri.LocalPath) };
 			else error = "cannot load " + url;
 		}
+		public void Dispose() { }
 	}
 
 	public class Renderer : Component { public Material material; }

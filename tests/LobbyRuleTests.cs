@@ -66,6 +66,15 @@ public class LobbyRuleTests : Game
 		Run("wait 0.1");
 		Assert.Equal(0, Animals.instance.UnlockCount());
 		Assert.Same(Animals.instance.animalsMaterial[40], Animals.instance.animalsRenders[40].material);
+
+		PlayerPrefs.DeleteAll();
+		Start("Basic");	// a scene without animal models: only the locks change
+		Animals bare = new GameObject("Animals").AddComponent<Animals>();
+		Run("wait 0.1");
+		Assert.True(bare.Unlock(0));
+		System.Threading.Tasks.Task<int> draw = System.Threading.Tasks.Task.Run(() => bare.Unlock());
+		Assert.True(draw.Wait(5000));
+		Assert.True(draw.Result > 0 && bare.animalsLock[draw.Result] && PlayerPrefs.GetInt("AnimalsLock" + draw.Result) == 1);
 	}
 
 	[Fact]

@@ -218,16 +218,15 @@ public class LobbyTests : Game
 		Assert.Contains("sound ClickButton(Clone)", Engine.printed);
 		Run("call LobbyPopup.OpenSetup", "press tglBGM", "press tglSOUND", "press tglPUSH", "press tglEFFECT");
 		Assert.False(Script<Lobby>().BGMSource.enabled);
-		Assert.Equal(new[] { 0, 0, 0 }, new[] { "BGM", "SOUND", "PUSH" }.Select(k => PlayerPrefs.GetInt(k, 1)));
-		Assert.True(LobbyPopup.instance.EFFECT);
+		Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { "BGM", "SOUND", "PUSH", "EFFECT" }.Select(k => PlayerPrefs.GetInt(k, 1)));
 		Engine.printed.Clear();
 		Run("click 100 100");
 		Assert.DoesNotContain(Engine.printed, l => l.StartsWith("sound"));
 
 		Lobby();
 		LobbyPopup popup = LobbyPopup.instance;
-		Assert.False(popup.BGM || popup.SOUND || popup.PUSH);
-		Assert.False(popup.tglBGM.value || popup.tglSOUND.value || popup.tglPUSH.value);
+		Assert.False(popup.BGM || popup.SOUND || popup.PUSH || popup.EFFECT);
+		Assert.False(popup.tglBGM.value || popup.tglSOUND.value || popup.tglPUSH.value || popup.tglEFFECT.value);
 		Assert.False(Script<Lobby>().BGMSource.enabled);
 		Assert.DoesNotContain("sound Cat1(Clone)", Engine.printed);
 	}

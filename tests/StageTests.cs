@@ -140,7 +140,7 @@ public class StageTests : StageGame
 		Assert.False(Exists("coin(Clone)"));
 		make("MakeFood", Away);
 		Assert.Equal(1, p.poop);
-		Assert.InRange(p.FoodGage, 1.65f, 1.7f);
+		Assert.InRange(p.FoodGage, 1.45f, 1.5f);
 		p.FoodGage = 0.5f;	// hungry after a long run
 		make("MakeFood", Away);
 		Assert.Equal(1, p.poop);
@@ -167,6 +167,10 @@ public class StageTests : StageGame
 		Assert.Equal("2", Text("labelKillNumber"));
 		Assert.True(guards[0] == null && guards[1] == null);
 
+		p.booster = 1;
+		Run("call Player.BoosterOn");
+		Assert.True(p.bUnbeatable);
+		Assert.Equal(0, p.booster);
 		make("MakeUnbeat", p.transform.position);
 		Assert.True(p.bUnbeatable);
 		Assert.Equal(Vector3.one * 2, p.transform.localScale);
@@ -194,6 +198,7 @@ public class StageTests : StageGame
 			Assert.Equal(1, person.transform.childCount);
 		}
 		People plain = Find("People").GetComponent<People>();
+		plain.haveFruits = -1;	// one with nothing to give
 		Run("touch 160 240");
 		for (int i = 0; plain.state != PeopleMode.HATE && i < 60; i++) Run("wait 0.04");
 		Run("release");
@@ -209,6 +214,15 @@ public class StageTests : StageGame
 		}
 		Assert.Equal(PeopleMode.IDLE, talker.state);
 		Assert.NotEqual(PeopleMode.HATE, plain.state);
+
+		// A person comes with -1, 0 or 1 fruit; one with a fruit gives it on a bump, and the pet has one more poop.
+		for (int i = 0; i < 40 && plain.haveFruits != 1; i++) { p = Stage(); plain = Find("People").GetComponent<People>(); }
+		int poop = p.poop;
+		Run("touch 160 240");
+		for (int i = 0; plain.state != PeopleMode.LOVE && i < 60; i++) Run("wait 0.04");
+		Run("release");
+		Assert.True(plain.ani.IsPlaying("give"));
+		Assert.Equal((0, poop + 1), (plain.haveFruits, p.poop));
 	}
 
 	[Fact]
