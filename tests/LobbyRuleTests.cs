@@ -72,9 +72,11 @@ public class LobbyRuleTests : Game
 		Animals bare = new GameObject("Animals").AddComponent<Animals>();
 		Run("wait 0.1");
 		Assert.True(bare.Unlock(0));
-		System.Threading.Tasks.Task<int> draw = System.Threading.Tasks.Task.Run(() => bare.Unlock());
-		Assert.True(draw.Wait(5000));
-		Assert.True(draw.Result > 0 && bare.animalsLock[draw.Result] && PlayerPrefs.GetInt("AnimalsLock" + draw.Result) == 1);
+		int drawn = -1;
+		var draw = new System.Threading.Thread(() => drawn = bare.Unlock()) { IsBackground = true };
+		draw.Start();
+		Assert.True(draw.Join(5000));
+		Assert.True(drawn > 0 && bare.animalsLock[drawn] && PlayerPrefs.GetInt("AnimalsLock" + drawn) == 1);
 	}
 
 	[Fact]
