@@ -44,7 +44,6 @@ public class People : MonoBehaviour
         stateLength = new float[7] { 3.0f, 0, 0, 0, 99.0f, 3.0f, 99.0f };
 
         SetIdle();
-        haveFruits = -1;
         int num = UnityEngine.Random.Range(-1, 2);
         haveFruits = num;
       
