@@ -144,7 +144,7 @@ public class Animals : MonoBehaviour {
 			pos.x=width*i;
 			pos.z=0;
 			obj.transform.position=pos;
-			GameObject shadowObj=Instantiate(shadow) as GameObject;
+			GameObject shadowObj=Instantiate(shadow);
 			shadowObj.transform.parent=obj.transform;
 			shadowObj.transform.localPosition=Vector3.zero;
 		}
@@ -155,7 +155,7 @@ public class Animals : MonoBehaviour {
 		
 		if(preselectID!=selectID){
 			animations[preselectID].CrossFade("sitting");
-			float tempPos = (float)selectID * (-width);
+			float tempPos = selectID * (-width);
 			Vector3 pos = this.transform.position;
 			float distance=tempPos-pos.x;
 			pos.x = pos.x + (distance*Time.deltaTime *4.0f);
@@ -211,7 +211,7 @@ public class Animals : MonoBehaviour {
 		}else{
 			//선택되지 않았을때
 			Vector3 pos=this.transform.position;
-			pos.x=(float)(selectID*-width);
+			pos.x=selectID*-width;
 			this.transform.position=pos;
 			preselectID=selectID;
 		}

@@ -72,14 +72,14 @@ public class ItemManager : MonoBehaviour
 	public GameObject getRandomFood()
 	{
 		int r = Random.Range(0, listFoods.Count);
-		GameObject g = Instantiate(listFoods[r]) as GameObject;
+		GameObject g = Instantiate(listFoods[r]);
 		return g;
 	}
 	
 	public GameObject getRandomUnbeat()
 	{
 		int r = Random.Range(0, listUnbeats.Count);
-		GameObject g = Instantiate(listUnbeats[r]) as GameObject;
+		GameObject g = Instantiate(listUnbeats[r]);
 		return g;
 	}
 	
@@ -87,7 +87,7 @@ public class ItemManager : MonoBehaviour
 	{
 		position.y = 0.5f;
 		EffectManager.instance.AppearItem(position);
-		GameObject g = Instantiate(food) as GameObject;
+		GameObject g = Instantiate(food);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -117,7 +117,7 @@ public class ItemManager : MonoBehaviour
 		if(r > 80) return;
 		position.y = 0.5f;
 		EffectManager.instance.AppearItem(position);
-		GameObject g = Instantiate(coin) as GameObject;
+		GameObject g = Instantiate(coin);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -141,7 +141,7 @@ public class ItemManager : MonoBehaviour
 	{
 		EffectManager.instance.AppearItem(position);
 		position.y += 0.5f;
-		GameObject g = Instantiate(unbeat) as GameObject;
+		GameObject g = Instantiate(unbeat);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -168,7 +168,7 @@ public class ItemManager : MonoBehaviour
 	public void MakeBomb(Vector3 position)
 	{
 		EffectManager.instance.AppearItem(position);
-		GameObject g = Instantiate(bomb) as GameObject;
+		GameObject g = Instantiate(bomb);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -191,7 +191,7 @@ public class ItemManager : MonoBehaviour
 	{
 		EffectManager.instance.AppearItem(position);
 		position.y -= 0.5f;
-		GameObject g = Instantiate(bomb) as GameObject;
+		GameObject g = Instantiate(bomb);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -213,7 +213,7 @@ public class ItemManager : MonoBehaviour
 	{
 		EffectManager.instance.AppearItem(position);
 		position.y += 0.5f;
-		GameObject g = Instantiate(poop) as GameObject;
+		GameObject g = Instantiate(poop);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;
@@ -236,7 +236,7 @@ public class ItemManager : MonoBehaviour
 	{
 		EffectManager.instance.AppearItem(position);
 		position.y -= 0.5f;
-		GameObject g = Instantiate(poop) as GameObject;
+		GameObject g = Instantiate(poop);
 		g.transform.parent = gameObject.transform;
 		g.transform.localScale = Vector3.one;
 		g.transform.position = position;

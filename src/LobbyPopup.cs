@@ -507,7 +507,7 @@ public class LobbyPopup : MonoBehaviour
 		}
 		else
 		{
-			TweenScale Scale = obj.GetComponent<TweenScale>() as TweenScale;
+			TweenScale Scale = obj.GetComponent<TweenScale>();
 			if(Scale == null)
 			{
 				Base.active = false;
@@ -688,7 +688,7 @@ public class LobbyPopup : MonoBehaviour
 				MissionContent[j].text = MissionManager.instance.listMission[i].content + "\n";
 			}
 			
-			GameObject obj = (GameObject)Instantiate(MissionOriginal);
+			GameObject obj = Instantiate(MissionOriginal);
 			
 			obj.transform.parent = MissionScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
@@ -1086,7 +1086,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking1AT[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1147,7 +1147,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking2AT[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1208,7 +1208,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking3AT[i].score.ToString();
 			}
 
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1279,7 +1279,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking1W[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1340,7 +1340,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking2W[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1401,7 +1401,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking3W[i].score.ToString();
 			}
 
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1473,7 +1473,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking1D[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1534,7 +1534,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking2D[i].score.ToString();
 			}
 			
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -1595,7 +1595,7 @@ public class LobbyPopup : MonoBehaviour
 				GoogleScore[j].text = PlayService.instance.listRanking3D[i].score.ToString();
 			}
 
-			GameObject obj = (GameObject)Instantiate(GoogleOriginal);
+			GameObject obj = Instantiate(GoogleOriginal);
 			obj.transform.parent = GoogleScrollGrid.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;

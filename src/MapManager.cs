@@ -57,7 +57,7 @@ public class MapManager : MonoBehaviour {
 					RaycastHit Hit = Hits[i];
 					if(Hit.collider.gameObject.layer == LayerMask.NameToLayer("Map"))
 					{
-						MeshRenderer meshRender = Hit.collider.gameObject.GetComponent<MeshRenderer>() as MeshRenderer;
+						MeshRenderer meshRender = Hit.collider.gameObject.GetComponent<MeshRenderer>();
 						if(meshRender != null)
 						{
 							MapPair pair = new MapPair();

@@ -36,7 +36,7 @@ public class NewAnimal : MonoBehaviour
 
 		Destroy(model);
 
-		model=GameObject.Instantiate(Animals.instance.animals[id]) as GameObject;
+		model=GameObject.Instantiate(Animals.instance.animals[id]);
 		model.transform.parent=this.transform;
 		model.layer= this.gameObject.layer;
 		model.transform.localPosition=Vector3.zero;

@@ -84,7 +84,7 @@ public class Player : MonoBehaviour
 
         selectID = PlayerPrefs.GetInt("SelectAnimal", 26);
 
-        model = Instantiate(CharacterManager.instance.listAnimals[selectID]) as GameObject;
+        model = Instantiate(CharacterManager.instance.listAnimals[selectID]);
         ani = model.GetComponent<Animation>();
         SetIdle();
 

@@ -57,7 +57,7 @@ public class PopupManager : MonoBehaviour {
     if( closetype == CloseType.All) Popups2ButtonNo.onClick[0].Set(this, "CloseAllPopup");
     else Popups2ButtonNo.onClick[0].Set(this, "ClosePopup");
     Popups2Button.depth = listPopups.Count;
-    GameObject btn = (GameObject)  Instantiate(Popups2Button.gameObject);
+    GameObject btn = Instantiate(Popups2Button.gameObject);
     btn.transform.parent = this.PopupsRoot.transform;
     btn.transform.localPosition = Vector3.zero;
     btn.transform.localScale = Vector3.one;
@@ -85,7 +85,7 @@ public class PopupManager : MonoBehaviour {
     
     Popups1ButtonBTN.onClick[0].Set(this, "ClosePopup");
     Popups1Button.depth = listPopups.Count;
-    GameObject btn = (GameObject) Instantiate(Popups1Button.gameObject);
+    GameObject btn = Instantiate(Popups1Button.gameObject);
     btn.transform.parent = this.PopupsRoot.transform;
     btn.transform.localPosition = Vector3.zero;
     btn.transform.localScale = Vector3.one;
@@ -113,7 +113,7 @@ public class PopupManager : MonoBehaviour {
     if( closetype == CloseType.All) Popups1ButtonBTN.onClick[0].Set(this, "CloseAllPopup");
     else Popups1ButtonBTN.onClick[0].Set(this, "ClosePopup");
     Popups1Button.depth = listPopups.Count;
-    GameObject btn = (GameObject) Instantiate(Popups1Button.gameObject);
+    GameObject btn = Instantiate(Popups1Button.gameObject);
     btn.transform.parent = this.PopupsRoot.transform;
     btn.transform.localPosition = Vector3.zero;
     btn.transform.localScale = Vector3.one;
@@ -140,7 +140,7 @@ public class PopupManager : MonoBehaviour {
 
     Popups1ButtonBTN.onClick[0].Set( callBase, Fnc );
     Popups1Button.depth = listPopups.Count;
-    GameObject btn = (GameObject) Instantiate(Popups1Button.gameObject);
+    GameObject btn = Instantiate(Popups1Button.gameObject);
     btn.transform.parent = this.PopupsRoot.transform;
     btn.transform.localPosition = Vector3.zero;
     btn.transform.localScale = Vector3.one;
@@ -164,7 +164,7 @@ public class PopupManager : MonoBehaviour {
       Popups0ButtonContent[i].text = content;
     
     Popups0Button.depth = listPopups.Count;
-    GameObject btn = (GameObject) Instantiate(Popups0Button.gameObject);
+    GameObject btn = Instantiate(Popups0Button.gameObject);
     btn.transform.parent = this.PopupsRoot.transform;
     btn.transform.localPosition = Vector3.zero;
     btn.transform.localScale = Vector3.one;

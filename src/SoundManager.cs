@@ -41,7 +41,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CAT:
 			{
 				int ran=UnityEngine.Random.Range(0,listCat.Count-1);
-				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -50,7 +50,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CHICKIN:
 			{
 				int ran=UnityEngine.Random.Range(0,listChickin.Count-1);
-				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listChickin[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -59,7 +59,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.COW:
 			{
 				int ran=UnityEngine.Random.Range(0,listCow.Count-1);
-				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCow[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -68,7 +68,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT1:
 			{
 				int ran=UnityEngine.Random.Range(0,listDogType1.Count-1);
-				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -77,7 +77,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT2:
 			{
 				int ran=UnityEngine.Random.Range(0,listDogType2.Count-1);
-				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -86,7 +86,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DUCK:
 			{
 				int ran=UnityEngine.Random.Range(0,listDuck.Count-1);
-				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDuck[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -95,7 +95,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.GOAT:
 			{
 				int ran=UnityEngine.Random.Range(0,listGoat.Count-1);
-				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listGoat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -104,7 +104,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.HORSE:
 			{
 				int ran=UnityEngine.Random.Range(0,listHorse.Count-1);
-				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listHorse[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -113,7 +113,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PEN:
 			{
 				int ran=UnityEngine.Random.Range(0,listPen.Count-1);
-				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPen[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -122,7 +122,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PIG:
 			{
 				int ran=UnityEngine.Random.Range(0,listPig.Count-1);
-				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPig[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -131,7 +131,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.SHEEP:
 			{
 				int ran=UnityEngine.Random.Range(0,listSheep.Count-1);
-				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listSheep[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Animals.instance.transform.position;
@@ -150,7 +150,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CAT:
 			{
 				int ran=UnityEngine.Random.Range(0,listCat.Count-1);
-				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -159,7 +159,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CHICKIN:
 			{
 				int ran=UnityEngine.Random.Range(0,listChickin.Count-1);
-				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listChickin[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -168,7 +168,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.COW:
 			{
 				int ran=UnityEngine.Random.Range(0,listCow.Count-1);
-				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCow[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -177,7 +177,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT1:
 			{
 				int ran=UnityEngine.Random.Range(0,listDogType1.Count-1);
-				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -186,7 +186,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT2:
 			{
 				int ran=UnityEngine.Random.Range(0,listDogType2.Count-1);
-				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -195,7 +195,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DUCK:
 			{
 				int ran=UnityEngine.Random.Range(0,listDuck.Count-1);
-				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDuck[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -204,7 +204,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.GOAT:
 			{
 				int ran=UnityEngine.Random.Range(0,listGoat.Count-1);
-				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listGoat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -213,7 +213,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.HORSE:
 			{
 				int ran=UnityEngine.Random.Range(0,listHorse.Count-1);
-				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listHorse[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -222,7 +222,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PEN:
 			{
 				int ran=UnityEngine.Random.Range(0,listPen.Count-1);
-				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPen[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -231,7 +231,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PIG:
 			{
 				int ran=UnityEngine.Random.Range(0,listPig.Count-1);
-				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPig[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -240,7 +240,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.SHEEP:
 			{
 				int ran=UnityEngine.Random.Range(0,listSheep.Count-1);
-				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listSheep[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -259,7 +259,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CAT:
 			{
 				int ran=listCat.Count-1;
-				GameObject obj=GameObject.Instantiate(listCat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -268,7 +268,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.CHICKIN:
 			{
 				int ran=listChickin.Count-1;
-				GameObject obj=GameObject.Instantiate(listChickin[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listChickin[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -277,7 +277,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.COW:
 			{
 				int ran=listCow.Count-1;
-				GameObject obj=GameObject.Instantiate(listCow[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listCow[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -286,7 +286,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT1:
 			{
 				int ran=listDogType1.Count-1;
-				GameObject obj=GameObject.Instantiate(listDogType1[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType1[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -295,7 +295,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DOGT2:
 			{
 				int ran=listDogType2.Count-1;
-				GameObject obj=GameObject.Instantiate(listDogType2[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDogType2[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -304,7 +304,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.DUCK:
 			{
 				int ran=listDuck.Count-1;
-				GameObject obj=GameObject.Instantiate(listDuck[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listDuck[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -313,7 +313,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.GOAT:
 			{
 				int ran=listGoat.Count-1;
-				GameObject obj=GameObject.Instantiate(listGoat[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listGoat[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -322,7 +322,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.HORSE:
 			{
 				int ran=listHorse.Count-1;
-				GameObject obj=GameObject.Instantiate(listHorse[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listHorse[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -331,7 +331,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PEN:
 			{
 				int ran=listPen.Count-1;
-				GameObject obj=GameObject.Instantiate(listPen[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPen[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -340,7 +340,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.PIG:
 			{
 				int ran=listPig.Count-1;
-				GameObject obj=GameObject.Instantiate(listPig[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listPig[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -349,7 +349,7 @@ public class SoundManager : MonoBehaviour
 		case ANIMALTYPE.SHEEP:
 			{
 				int ran=listSheep.Count-1;
-				GameObject obj=GameObject.Instantiate(listSheep[ran]) as GameObject;
+				GameObject obj=GameObject.Instantiate(listSheep[ran]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -368,7 +368,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[0]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[0]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -387,7 +387,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[1]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[1]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -409,7 +409,7 @@ public class SoundManager : MonoBehaviour
 
 		int ran=UnityEngine.Random.Range(0,2); // 2 or 3
 
-		GameObject obj=GameObject.Instantiate(listEffect[ran+2]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[ran+2]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -428,7 +428,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[4]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[4]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -447,7 +447,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[5]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[5]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -467,7 +467,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[6]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[6]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -487,7 +487,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[7]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[7]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -508,7 +508,7 @@ public class SoundManager : MonoBehaviour
 
 		int ran=UnityEngine.Random.Range(0,2); // 8 or 9
 
-		GameObject obj=GameObject.Instantiate(listEffect[8+ran]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[8+ran]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -527,7 +527,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[10]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[10]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -546,7 +546,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[11]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[11]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -565,7 +565,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[12]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[12]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -584,7 +584,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[13]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[13]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -603,7 +603,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[14]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[14]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
@@ -622,7 +622,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		GameObject obj=GameObject.Instantiate(listEffect[15]) as GameObject;
+		GameObject obj=GameObject.Instantiate(listEffect[15]);
 		obj.active=true;
 		obj.transform.parent=this.transform;
 
