@@ -151,13 +151,11 @@ public class CharacterManager : MonoBehaviour {
 	}
 
 	public GameObject GetPeoplePlayerB(){
-		int slot = 0;
-		return GameObject.Instantiate(listMalesPlayer[slot]);
+		return GameObject.Instantiate(listMalesPlayer[0]);
 	}
 
 	public GameObject GetPeoplePlayerR(){
-		int slot = 1;
-		return GameObject.Instantiate(listMalesPlayer[slot]);
+		return GameObject.Instantiate(listMalesPlayer[1]);
 	}
 
 	public GameObject GetPeopleReferee(){

@@ -100,8 +100,6 @@ public class EnemyManager : MonoBehaviour {
 		if(position == Vector3.zero) return false;
 		bool ans = false;
 		Vector3 viewCheck = CameraManager.instance.mainCamera.WorldToViewportPoint(position);
-		int screenwidth = Screen.width;
-		int screenheight = Screen.height;
 		if(viewCheck.x >= 0.1f && viewCheck.x <= 0.9f && viewCheck.y >= 0.1f && viewCheck.y <= 0.9f){
 			ans = true;
 		}
@@ -110,7 +108,6 @@ public class EnemyManager : MonoBehaviour {
 	}
 
 	public Vector3 getInnerScreen(Vector3 position){
-		Vector3 viewCheck = CameraManager.instance.mainCamera.WorldToViewportPoint(position);
-		return viewCheck;
+		return CameraManager.instance.mainCamera.WorldToViewportPoint(position);
 	}
 }

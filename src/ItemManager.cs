@@ -72,15 +72,13 @@ public class ItemManager : MonoBehaviour
 	public GameObject getRandomFood()
 	{
 		int r = Random.Range(0, listFoods.Count);
-		GameObject g = Instantiate(listFoods[r]);
-		return g;
+		return Instantiate(listFoods[r]);
 	}
 	
 	public GameObject getRandomUnbeat()
 	{
 		int r = Random.Range(0, listUnbeats.Count);
-		GameObject g = Instantiate(listUnbeats[r]);
-		return g;
+		return Instantiate(listUnbeats[r]);
 	}
 	
 	public void MakeFood(Vector3 position)

@@ -52,7 +52,6 @@ public class Lobby : MonoBehaviour {
 		for(int i=0;i<5;i++){
 			yield return null;
 		}
-		int google = PlayerPrefs.GetInt("GoogleService",0);
 		if(!PlayService.instance.Login){
 			PlayService.instance.FirstSetup();
 		}

@@ -644,8 +644,7 @@ public class LobbyPopup : MonoBehaviour
 	
 	public void ReadyMission()
 	{
-		int k = 0;
-		while(k != MissionScrollGrid.transform.GetChildCount())
+		while(MissionScrollGrid.transform.GetChildCount() != 0)
 		{
 			DestroyImmediate(MissionScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1047,8 +1046,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType1AT();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1108,8 +1106,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType2AT();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1169,8 +1166,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType3AT();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1240,8 +1236,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType1W();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1301,8 +1296,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType2W();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1362,8 +1356,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType3W();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1434,8 +1427,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType1D();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1495,8 +1487,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType2D();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}
@@ -1556,8 +1547,7 @@ public class LobbyPopup : MonoBehaviour
 	{
 		Lobby.instance.Waiting.active = true;
 		PlayService.instance.GetLeaderBoardType3D();
-		int j = 0;
-		while(j < GoogleScrollGrid.transform.GetChildCount())
+		while(GoogleScrollGrid.transform.GetChildCount() > 0)
 		{
 			DestroyImmediate(GoogleScrollGrid.transform.GetChild(0).gameObject);
 		}

@@ -28,9 +28,7 @@ public class PathManager : MonoBehaviour {
 	
 	public Vector3 getPathPosition( int id, int address ) {
 		Paths paths = listPaths[id];
-		Vector3 vec = paths.listRoot[address].gameObject.transform.position;
-	
-		return vec;
+		return paths.listRoot[address].gameObject.transform.position;
 	}
 	
 	public int getPathCount( int id ) {

@@ -44,8 +44,7 @@ public class People : MonoBehaviour
         stateLength = new float[7] { 3.0f, 0, 0, 0, 99.0f, 3.0f, 99.0f };
 
         SetIdle();
-        int num = UnityEngine.Random.Range(-1, 2);
-        haveFruits = num;
+        haveFruits = UnityEngine.Random.Range(-1, 2);
       
 
         reActionTime = 0.0f;
