@@ -63,8 +63,8 @@ public class Animals : MonoBehaviour {
 			preselectID=selectID;
 			for(int i=0;i<animalCount;i++){
 				 
-				int item=PlayerPrefs.GetInt("AnimalsLock"+i.ToString(),0);
-				if( item==1){
+				int unlocked=PlayerPrefs.GetInt("AnimalsLock"+i.ToString(),0);
+				if( unlocked==1){
 					animalsLock.Add(true);
 					if(animalsRoot!=null){
 						animalsRenders[i].material=animalsMaterial[i];

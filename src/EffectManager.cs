@@ -144,10 +144,10 @@ public class EffectManager : MonoBehaviour {
 			return;
 		}
 		int ran = Random.Range(0,listDisappearDust.Count);
-		GameObject boom = GameObject.Instantiate(listDisappearDust[ran]);
-		boom.transform.parent = transform;
-		boom.transform.position = position;
-		boom.active = true;
+		GameObject effect = GameObject.Instantiate(listDisappearDust[ran]);
+		effect.transform.parent = transform;
+		effect.transform.position = position;
+		effect.active = true;
 	}
 
 	public void Working(Vector3 position){

@@ -48,9 +48,9 @@ public class EnemyManager : MonoBehaviour {
 			GameObject enemy = GameObject.Instantiate(enemyOriginal);
 			Enemy ins = enemy.GetComponent<Enemy>();
 			enemy.transform.parent = transform;
-			Vector3 sourcePostion = enemy.transform.position;
+			Vector3 sourcePosition = enemy.transform.position;
 			NavMeshHit closestHit;
-			if(NavMesh.SamplePosition(sourcePostion,out closestHit, 500f, 1)){
+			if(NavMesh.SamplePosition(sourcePosition,out closestHit, 500f, 1)){
 				enemy.transform.position = closestHit.position;
 			}
 			ins.pathID = Random.Range(0,1);

@@ -94,10 +94,10 @@ public class ItemManager : MonoBehaviour
 		Food generate = g.GetComponent<Food>();
 		generate.Setup(20.0f, NOWSTATE.BEFORE);
 		Destroy(generate.model.transform.GetChild(0).gameObject);
-		GameObject fod = getRandomFood();
-		fod.transform.parent = generate.model.transform;
-		fod.transform.localPosition = Vector3.zero;
-		fod.transform.localScale = Vector3.one;
+		GameObject foodModel = getRandomFood();
+		foodModel.transform.parent = generate.model.transform;
+		foodModel.transform.localPosition = Vector3.zero;
+		foodModel.transform.localScale = Vector3.one;
 		
 		Vector3 p = generate.transform.position;
 		NavMeshHit hit;
@@ -148,10 +148,10 @@ public class ItemManager : MonoBehaviour
 		Unbeat generate = g.GetComponent<Unbeat>();
 		generate.Setup(30.0f, NOWSTATE.BEFORE);
 		Destroy(generate.model.transform.GetChild(0).gameObject);
-		GameObject unb = getRandomUnbeat();
-		unb.transform.parent = generate.model.transform;
-		unb.transform.localPosition = Vector3.zero;
-		unb.transform.localScale = Vector3.one;
+		GameObject unbeatModel = getRandomUnbeat();
+		unbeatModel.transform.parent = generate.model.transform;
+		unbeatModel.transform.localPosition = Vector3.zero;
+		unbeatModel.transform.localScale = Vector3.one;
 		
 		Vector3 p = generate.transform.position;
 		NavMeshHit hit;

@@ -392,9 +392,9 @@ public class LobbyPopup : MonoBehaviour
 		gift.active = true;
 		giftCamera.active = true;
 		
-		int randAccess = UnityEngine.Random.Range(0, Animals.instance.animals.Count);
+		int animalID = UnityEngine.Random.Range(0, Animals.instance.animals.Count);
 		
-		if(Animals.instance.Unlock(randAccess))
+		if(Animals.instance.Unlock(animalID))
 		{
 			SoundManager.instance.MakeUnbeat();
 		}else
@@ -402,7 +402,7 @@ public class LobbyPopup : MonoBehaviour
 			SoundManager.instance.MakeAppearItem();
 		}
 		
-		NewAnimal.instance.newAnimal(randAccess);
+		NewAnimal.instance.newAnimal(animalID);
 		
 		Lobby.instance.SetGold();
 	}
@@ -415,8 +415,8 @@ public class LobbyPopup : MonoBehaviour
 		giftCamera.active = true;
 		
 		openPopup = true;
-		int randAccess = Animals.instance.Unlock();
-		NewAnimal.instance.newAnimal(randAccess);
+		int animalID = Animals.instance.Unlock();
+		NewAnimal.instance.newAnimal(animalID);
 		
 		Lobby.instance.SetGold();
 		SoundManager.instance.MakeUnbeat();
@@ -1631,7 +1631,7 @@ public class LobbyPopup : MonoBehaviour
 			Lobby.instance.Waiting.active = true;
 			StartCoroutine(autoCloseWait(10.0f));
 			
-			StartCoroutine(waitRankSeletor());
+			StartCoroutine(waitRankSelector());
 		}else
 		{
 			// Open initial
@@ -1639,11 +1639,11 @@ public class LobbyPopup : MonoBehaviour
 			Lobby.instance.Waiting.active = true;
 			StartCoroutine(autoCloseWait(10.0f));
 			
-			StartCoroutine(waitRankSeletor());
+			StartCoroutine(waitRankSelector());
 		}
 	}
 	
-	IEnumerator waitRankSeletor()
+	IEnumerator waitRankSelector()
 	{
 		while(true)
 		{

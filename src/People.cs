@@ -111,7 +111,7 @@ public class People : MonoBehaviour
     }
     void ProcessEND()
     {
-        int aaa = UnityEngine.Random.Range(0, 2000);
+        int chance = UnityEngine.Random.Range(0, 2000);
         bool end = CheckAIFinish();
         if (end)
         {
@@ -119,7 +119,7 @@ public class People : MonoBehaviour
             switch (state)
             {
                 case PeopleMode.IDLE:
-                    if (aaa < 500)
+                    if (chance < 500)
                     {
                         SetIdle();
                     }
@@ -147,7 +147,7 @@ public class People : MonoBehaviour
 
                     break;
                 case PeopleMode.TALK:
-                    if (aaa < 1600)
+                    if (chance < 1600)
                     {
                         SetIdle();
                     }

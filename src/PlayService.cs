@@ -171,9 +171,9 @@ public class PlayService : MonoBehaviour
      
         if (CheckLogin())
         {
-            Social.ReportScore(preGold, "YOUR_LEADERBOARD_ID_GOLD", (bool success2) =>
+            Social.ReportScore(preGold, "YOUR_LEADERBOARD_ID_GOLD", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }
@@ -185,9 +185,9 @@ public class PlayService : MonoBehaviour
         }
         if (CheckLogin())
         {
-            Social.ReportScore((preScore), "YOUR_LEADERBOARD_ID_SCORE", (bool success2) =>
+            Social.ReportScore((preScore), "YOUR_LEADERBOARD_ID_SCORE", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }
@@ -199,9 +199,9 @@ public class PlayService : MonoBehaviour
         }
         if (CheckLogin())
         {
-            Social.ReportScore(preTime, "YOUR_LEADERBOARD_ID_TIME", (bool success2) =>
+            Social.ReportScore(preTime, "YOUR_LEADERBOARD_ID_TIME", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }
@@ -222,9 +222,9 @@ public class PlayService : MonoBehaviour
             rank1ATLoad = false;
             rank1WLoad = false;
             rank1DLoad = false;
-            Social.ReportScore((long)MissionManager.instance.preGold, "YOUR_LEADERBOARD_ID_GOLD", (bool success2) =>
+            Social.ReportScore((long)MissionManager.instance.preGold, "YOUR_LEADERBOARD_ID_GOLD", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }
@@ -244,9 +244,9 @@ public class PlayService : MonoBehaviour
             rank2ATLoad = false;
             rank2WLoad = false;
             rank2DLoad = false;
-            Social.ReportScore((long)MissionManager.instance.preScore, "YOUR_LEADERBOARD_ID_SCORE", (bool success2) =>
+            Social.ReportScore((long)MissionManager.instance.preScore, "YOUR_LEADERBOARD_ID_SCORE", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }
@@ -269,9 +269,9 @@ public class PlayService : MonoBehaviour
             rank3ATLoad = false;
             rank3WLoad = false;
             rank3DLoad = false;
-            Social.ReportScore((long)MissionManager.instance.preTime, "YOUR_LEADERBOARD_ID_TIME", (bool success2) =>
+            Social.ReportScore((long)MissionManager.instance.preTime, "YOUR_LEADERBOARD_ID_TIME", (bool success) =>
             {
-                if (success2)
+                if (success)
                 {
                     //성공
                 }

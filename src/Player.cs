@@ -164,9 +164,9 @@ public class Player : MonoBehaviour
         if (TimeManager.instance.bStart)
         {
             #region Animal Sound
-            int type1Run = UnityEngine.Random.Range(0, 600);
+            int chance = UnityEngine.Random.Range(0, 600);
 
-            if (type1Run == 0 && life > -1)
+            if (chance == 0 && life > -1)
             {
                 SoundManager.instance.MakeAnimal();
             }

@@ -9,10 +9,10 @@ public class Sound : MonoBehaviour
     void Start()
     {
         source = gameObject.GetComponent<AudioSource>();
-        StartCoroutine(processDestory());
+        StartCoroutine(processDestroy());
     }
 
-    IEnumerator processDestory()
+    IEnumerator processDestroy()
     {
        
 

@@ -258,8 +258,8 @@ public class SoundManager : MonoBehaviour
 		switch (Player.instance.type) {
 		case ANIMALTYPE.CAT:
 			{
-				int ran=listCat.Count-1;
-				GameObject obj=GameObject.Instantiate(listCat[ran]);
+				int last=listCat.Count-1;
+				GameObject obj=GameObject.Instantiate(listCat[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -267,8 +267,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.CHICKIN:
 			{
-				int ran=listChickin.Count-1;
-				GameObject obj=GameObject.Instantiate(listChickin[ran]);
+				int last=listChickin.Count-1;
+				GameObject obj=GameObject.Instantiate(listChickin[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -276,8 +276,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.COW:
 			{
-				int ran=listCow.Count-1;
-				GameObject obj=GameObject.Instantiate(listCow[ran]);
+				int last=listCow.Count-1;
+				GameObject obj=GameObject.Instantiate(listCow[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -285,8 +285,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.DOGT1:
 			{
-				int ran=listDogType1.Count-1;
-				GameObject obj=GameObject.Instantiate(listDogType1[ran]);
+				int last=listDogType1.Count-1;
+				GameObject obj=GameObject.Instantiate(listDogType1[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -294,8 +294,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.DOGT2:
 			{
-				int ran=listDogType2.Count-1;
-				GameObject obj=GameObject.Instantiate(listDogType2[ran]);
+				int last=listDogType2.Count-1;
+				GameObject obj=GameObject.Instantiate(listDogType2[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -303,8 +303,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.DUCK:
 			{
-				int ran=listDuck.Count-1;
-				GameObject obj=GameObject.Instantiate(listDuck[ran]);
+				int last=listDuck.Count-1;
+				GameObject obj=GameObject.Instantiate(listDuck[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -312,8 +312,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.GOAT:
 			{
-				int ran=listGoat.Count-1;
-				GameObject obj=GameObject.Instantiate(listGoat[ran]);
+				int last=listGoat.Count-1;
+				GameObject obj=GameObject.Instantiate(listGoat[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -321,8 +321,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.HORSE:
 			{
-				int ran=listHorse.Count-1;
-				GameObject obj=GameObject.Instantiate(listHorse[ran]);
+				int last=listHorse.Count-1;
+				GameObject obj=GameObject.Instantiate(listHorse[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -330,8 +330,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.PEN:
 			{
-				int ran=listPen.Count-1;
-				GameObject obj=GameObject.Instantiate(listPen[ran]);
+				int last=listPen.Count-1;
+				GameObject obj=GameObject.Instantiate(listPen[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -339,8 +339,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.PIG:
 			{
-				int ran=listPig.Count-1;
-				GameObject obj=GameObject.Instantiate(listPig[ran]);
+				int last=listPig.Count-1;
+				GameObject obj=GameObject.Instantiate(listPig[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
@@ -348,8 +348,8 @@ public class SoundManager : MonoBehaviour
 			break;
 		case ANIMALTYPE.SHEEP:
 			{
-				int ran=listSheep.Count-1;
-				GameObject obj=GameObject.Instantiate(listSheep[ran]);
+				int last=listSheep.Count-1;
+				GameObject obj=GameObject.Instantiate(listSheep[last]);
 				obj.active=true;
 				obj.transform.parent=this.transform;
 				obj.transform.position=Player.instance.transform.position;
