@@ -47,7 +47,7 @@ public class CameraManager : MonoBehaviour {
 		playerins = Player.GetComponent<Player>();
 	}
 
-	void Destroy(){
+	void OnDestroy(){
 		instance = null;
 	}
 

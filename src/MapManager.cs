@@ -26,7 +26,7 @@ public class MapManager : MonoBehaviour {
 		}
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -19,7 +19,7 @@ public class MiniMapManager : MonoBehaviour {
 		original = transform.position;
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

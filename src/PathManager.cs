@@ -22,7 +22,7 @@ public class PathManager : MonoBehaviour {
 		}
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 		instance = null;
 	}
 	
