@@ -1656,6 +1656,7 @@ public class LobbyPopup : MonoBehaviour
 			
 			if(!Lobby.instance.Waiting.active)
 			{
+				autoCloseOff();
 				yield break;
 			}
 		}
